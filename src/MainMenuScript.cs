@@ -151,6 +151,7 @@ public class MainMenuScript : MonoBehaviour {
 		settingsMenu.gameObject.SetActive(true);
 		mainMenu.gameObject.SetActive(false);
 		instructionsMenu.gameObject.SetActive(false);
+		menuState = MenuState.Settings;
 	}
 	#endregion
 

@@ -359,6 +359,7 @@ public class PlayerSelection : MonoBehaviour {
 				totalMoney.text = playerPrefsData.GetTotalMoney().ToString();
 				playerPrefsData.SetRiderOwnedStatus(iCurRiderCount,true);
 				playerPrefsData.Save();
+				StartCoroutine(BoughtFireworks());
 				if (iCurRiderCount >= iSuper1Num) {
 					GameObject.FindGameObjectWithTag("Cake").GetComponent<AchievementsManager>().UnlockAchievement(eAchievements.COLLECTOR);
 				}
@@ -402,6 +403,7 @@ public class PlayerSelection : MonoBehaviour {
 			SelectRider();
 			playerPrefsData.SetRiderOwnedStatus(iCurRiderCount,true);
 			playerPrefsData.Save();
+			StartCoroutine(BoughtFireworks());
 			GameObject.FindGameObjectWithTag("Cake").GetComponent<AchievementsManager>().UnlockAchievement(eAchievements.COLLECTOR);
 			int TrucksBought = 0;
 			for (int i=0; i<iCharCount; i++)
