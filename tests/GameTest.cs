@@ -42,8 +42,10 @@ public abstract class GameTest
 		Wait(0.02f + seconds);
 	}
 
+	/// <summary>From the main menu, as the game is played, into a level.</summary>
 	protected static void Level(int level, float seconds = 0.1f)
 	{
+		Load("MainMenu", 0);
 		GlobalVars.iCurrentLevel = level - 1;
 		Load("Level_" + level, seconds);
 	}
