@@ -40,6 +40,10 @@ public static class Program
 		{
 			return Command(words);
 		}
+		catch (TargetInvocationException e)
+		{
+			return words[1] + " failed: " + e.InnerException.Message;
+		}
 		catch (Exception e) when (e is FormatException || e is IndexOutOfRangeException || e is ArgumentException || e is OverflowException)
 		{
 			return "Bad arguments for '" + words[0] + "': " + e.Message;
