@@ -457,7 +457,7 @@ public class PlayerSelection : MonoBehaviour {
 			vehicle_1_Wheels[i].SetActive(false);
 			vehicle_2_Wheels[i].SetActive(false);
 			vehicle_3_Wheels[i].SetActive(false);
-			if (i<3){
+			if (i<4){
 				for (int j=0;j<4;j++){
 					parentBoost[i].GetChild(j).gameObject.SetActive(false);
 					parentEngine[i].GetChild(j).gameObject.SetActive(false);

@@ -110,6 +110,18 @@ public class GarageTests : GameTest
 	}
 
 	[Fact]
+	public void UpgradedPartShowsOnTheLastUpgradableTruck()
+	{
+		PlayerPrefs.SetInt("RiderOwned3", 1);
+		PlayerSelection garage = Garage(5000);
+		for (int i = 0; i < 3; i++)
+			garage.NextRider();
+		garage.UpgradePower();
+		Assert.NotNull(Find("Truck3/Engine/Engine1"));
+		Assert.Null(Find("Truck3/Engine/Engine0"));
+	}
+
+	[Fact]
 	public void UpgradeIsRefusedWhenNotOwnedTooPoorOrAtTheTop()
 	{
 		PlayerPrefs.SetInt("PowerLevel0", 3);
