@@ -279,9 +279,9 @@ public static class Scenes
 		Transform position = Children("Position", hud, "1st", "2nd", "3rd", "4th")[0].transform.parent;
 		game.StarParticle = Obj("StarParticle", prefabs);
 
-		manager.Player = Array.ConvertAll(new int[6], i => Truck(prefabs, position));
+		manager.Player = new GameObject[6];
 		for (int i = 0; i < 6; i++)
-			manager.Player[i].name = "Truck" + i;
+			manager.Player[i] = Truck("Truck" + i, prefabs, position);
 		manager.AIVehicles = new GameObject[4];
 		for (int i = 0; i < 4; i++)
 		{
@@ -292,9 +292,9 @@ public static class Scenes
 	}
 
 	/// <summary>A player truck prefab; its body is child 0.</summary>
-	static GameObject Truck(Transform prefabs, Transform position)
+	static GameObject Truck(string name, Transform prefabs, Transform position)
 	{
-		GameObject truck = Obj("Truck", prefabs);
+		GameObject truck = Obj(name, prefabs);
 		truck.tag = "Player";
 		truck.AddComponent<RacePositionManager>().positionDisplayParent = position;
 		GameObject body = Obj("Body", truck.transform, 0, 0.5f, 0);
