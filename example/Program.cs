@@ -124,16 +124,6 @@ public static class Program
 	}
 
 	#region Components
-	static IEnumerable<GameObject> Tree(GameObject go)
-	{
-		yield return go;
-		for (int i = 0; i < go.transform.childCount; i++)
-		{
-			foreach (GameObject inner in Tree(go.transform.GetChild(i).gameObject))
-				yield return inner;
-		}
-	}
-
 	static Type FindType(string name)
 	{
 		return new[] { typeof(GlobalVars), typeof(GameObject), typeof(UILabel) }
@@ -144,8 +134,7 @@ public static class Program
 	static Component ActiveComponent(Type type)
 	{
 		MethodInfo get = typeof(GameObject).GetMethod("GetComponent").MakeGenericMethod(type);
-		return EngineHost.Roots.SelectMany(Tree).Where(o => o.activeInHierarchy)
-			.Select(o => (Component)get.Invoke(o, null)).FirstOrDefault(c => c != null);
+		return EngineHost.ActiveObjects().Select(o => (Component)get.Invoke(o, null)).FirstOrDefault(c => c != null);
 	}
 
 	static string Click(string target, string argument)

@@ -673,7 +673,8 @@ namespace UnityEngine
 		}
 
 		#region Objects
-		internal static IEnumerable<GameObject> ActiveObjects()
+		/// <summary>Every object active in the hierarchy, roots first, each followed by its children.</summary>
+		public static IEnumerable<GameObject> ActiveObjects()
 		{
 			return All().Where(o => o.activeInHierarchy);
 		}
