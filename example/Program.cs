@@ -114,6 +114,8 @@ public static class Program
 			return "No scene " + name + ".";
 		Application.LoadLevel(name);
 		EngineHost.Frame(fFrame);
+		// The new scene's first frame, as in the engine before any input reaches it.
+		EngineHost.Frame(fFrame);
 		return "Loaded " + name + ".";
 	}
 
@@ -194,12 +196,20 @@ public static class Program
 	static void ShowObject(GameObject go, string indent, List<string> lines)
 	{
 		string line = indent + go.name + " " + go.transform.position;
+		if (go.transform.eulerAngles.ToString() != Vector3.zero.ToString())
+			line += " rotation " + go.transform.eulerAngles;
+		if (go.transform.localScale.ToString() != new Vector3(1, 1, 1).ToString())
+			line += " scale " + go.transform.localScale;
+		foreach (Behaviour behaviour in go.GetComponents<Behaviour>().Where(b => !b.enabled))
+			line += " " + behaviour.GetType().Name + " off";
 		if (go.GetComponent<UILabel>() != null)
 			line += " " + Format(go.GetComponent<UILabel>().text);
 		if (go.GetComponent<UISlider>() != null)
 			line += " slider " + Format(go.GetComponent<UISlider>().value);
 		if (go.GetComponent<AudioSource>() != null && go.GetComponent<AudioSource>().isPlaying)
 			line += " playing, volume " + Format(go.GetComponent<AudioSource>().volume);
+		if (go.GetComponent<AudioSource>() != null && go.GetComponent<AudioSource>().lastOneShot != null)
+			line += " one-shot " + go.GetComponent<AudioSource>().lastOneShot.name;
 		lines.Add(line);
 		for (int i = 0; i < go.transform.childCount; i++)
 		{

@@ -276,7 +276,7 @@ public static class Scenes
 		game.settingsMenu = Panel("Settings", hud);
 		game.instructionsMenu = Panel("Instructions", hud);
 		game.crashed = Panel("Crashed", hud).gameObject;
-		Transform position = Children("Position", hud, "1st", "2nd", "3rd", "4th")[0].transform.parent;
+		Transform position = Children("Position", hud, "1st", "2nd", "3rd", "4th", "5th")[0].transform.parent;
 		game.StarParticle = Obj("StarParticle", prefabs);
 
 		manager.Player = new GameObject[6];

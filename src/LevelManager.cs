@@ -537,7 +537,7 @@ public class LevelManager : MonoBehaviour
 			}
 		}
 		
-		//use checkValue (0-3) to display rank
+		//use checkValue (0-4) to display rank
 		GlobalVars.raceEndPos = checkValue+1;
 		racePositionManager.SetPosition(checkValue);
 		

@@ -118,6 +118,11 @@ namespace UnityEngine
 			return components.OfType<T>().FirstOrDefault();
 		}
 
+		public T[] GetComponents<T>()
+		{
+			return components.OfType<T>().ToArray();
+		}
+
 		public static GameObject Find(string path)
 		{
 			string[] parts = path.Split(new[] { '/' }, 2);
@@ -543,6 +548,11 @@ namespace UnityEngine
 			this.g = g;
 			this.b = b;
 			this.a = a;
+		}
+
+		public override string ToString()
+		{
+			return string.Format(CultureInfo.InvariantCulture, "({0:0.##}, {1:0.##}, {2:0.##}, {3:0.##})", r, g, b, a);
 		}
 	}
 

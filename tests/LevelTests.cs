@@ -206,6 +206,10 @@ public class LevelTests : GameTest
 		Assert.NotNull(Find("Position/2nd"));
 		Assert.Null(Find("Position/1st"));
 		Assert.Equal(2, GlobalVars.raceEndPos);
+		MoveBody(Truck, -20);
+		Wait(0.02f);
+		Assert.NotNull(Find("Position/5th"));
+		Assert.Equal(5, GlobalVars.raceEndPos);
 	}
 
 	[Fact]
@@ -338,5 +342,6 @@ public class LevelTests : GameTest
 		Wait(0.1f);
 		Assert.Equal(50, Find("FakeWheels/WheelL").transform.eulerAngles.x);
 		Assert.Equal(10, Find("FakeWheels/WheelR").transform.eulerAngles.z);
+		Assert.Contains("WheelL (0, 1, 0) rotation (50, 0, 10)", Program.Run(new[] { "show" }));
 	}
 }

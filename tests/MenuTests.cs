@@ -95,4 +95,15 @@ public class MenuTests : GameTest
 		Assert.Equal(0.2f, Sound.oneShot_Coin.volume);
 		Assert.Equal(0.5f, PlayerPrefs.GetFloat("SoundLevel"));
 	}
+
+	[Fact]
+	public void TheStartTakesAClickRightAfterALoadAndShowsSwitchedOffParts()
+	{
+		Program.Run(new[] { "load", "MainMenu" });
+		Assert.Equal("MainMenuScript.ClickPlayFromMenu done.", Program.Run(new[] { "click", "MainMenuScript.ClickPlayFromMenu" }));
+		Wait(0.2f);
+		string show = Program.Run(new[] { "show" });
+		Assert.StartsWith("Scene SelectionMenu", show);
+		Assert.Contains("ArrowLeft (0, 0, 0) UITexture off", show);
+	}
 }
