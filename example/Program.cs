@@ -206,10 +206,11 @@ public static class Program
 			line += " " + Format(go.GetComponent<UILabel>().text);
 		if (go.GetComponent<UISlider>() != null)
 			line += " slider " + Format(go.GetComponent<UISlider>().value);
-		if (go.GetComponent<AudioSource>() != null && go.GetComponent<AudioSource>().isPlaying)
-			line += " playing, volume " + Format(go.GetComponent<AudioSource>().volume);
-		if (go.GetComponent<AudioSource>() != null && go.GetComponent<AudioSource>().lastOneShot != null)
-			line += " one-shot " + go.GetComponent<AudioSource>().lastOneShot.name;
+		AudioSource source = go.GetComponent<AudioSource>();
+		if (source != null && source.isPlaying)
+			line += " playing, volume " + Format(source.volume);
+		if (source != null && source.lastOneShot != null)
+			line += " one-shot " + source.lastOneShot.name;
 		lines.Add(line);
 		for (int i = 0; i < go.transform.childCount; i++)
 		{
