@@ -31,6 +31,8 @@ public class InGameScript : MonoBehaviour {
 
 	public bool bLevelComplete;
 	public bool bLevelFail;
+	// Set by the first level-end display, so the level-end scene is loaded and the money banked once.
+	private bool bLevelEnd;
 	public GameObject crashed;
 
 	public GameObject StarParticle;
@@ -282,6 +284,8 @@ public class InGameScript : MonoBehaviour {
 	/// </summary>
 	public void RestartLevel()
 	{
+		// Time.timeScale persists across scene loads, and it is 0 when restarting from pause.
+		Time.timeScale = 1;
 		soundEffects.StopAllMusic();
 		soundEffects.StopAllSounds();
 		soundEffects.Play_MenuSound(0);
@@ -332,12 +336,16 @@ public class InGameScript : MonoBehaviour {
 	{
 		// The load runs after a 2 second delay. Money picked up during that delay is still banked,
 		// because it is read after the wait.
-		StartCoroutine(LoadLevelFail());
-		bLevelFail = true;
-		GlobalVars.bRespawn = false;
-		soundEffects.Stop_BikeSounds(1);
-		soundEffects.Stop_BikeSounds(3);
-		soundEffects.Stop_BikeSounds(0);
+		if(!bLevelEnd)//to prevent multiple actions after level end
+		{
+			bLevelEnd = true;
+			StartCoroutine(LoadLevelFail());
+			bLevelFail = true;
+			GlobalVars.bRespawn = false;
+			soundEffects.Stop_BikeSounds(1);
+			soundEffects.Stop_BikeSounds(3);
+			soundEffects.Stop_BikeSounds(0);
+		}
 	}
 
 	IEnumerator LoadLevelFail()
@@ -354,8 +362,9 @@ public class InGameScript : MonoBehaviour {
 
 	public void DisplayLevelComplete()
 	{
-		if(!bLevelFail)//to prevent multiple actions after level fail
+		if(!bLevelFail && !bLevelEnd)//to prevent multiple actions after level end
 		{
+			bLevelEnd = true;
 			StartCoroutine(LoadLevelComplete());
 			bLevelComplete = true;
 			GlobalVars.bRespawn = false;

@@ -81,6 +81,18 @@ public class LevelManager : MonoBehaviour
 			levelProgAI[i]=levelProgAIParent.transform.GetChild(i).GetComponent<UISlider>();
 		}
 		
+		//get current level
+		string levelname=Application.loadedLevelName;
+		// Scene names carry a six-character prefix before the level number, e.g. "Level_7" parses
+		// to 7; a name without a numeric tail throws here.
+		int currentLevel = int.Parse(levelname.Remove(0,6));
+		if(GlobalVars.iCurrentLevel<0)
+		{
+			// Only fills the level index when nothing set it before loading; scene numbers are
+			// one-based while the index is zero-based, so scene 7 becomes index 6.
+			GlobalVars.iCurrentLevel = currentLevel - 1;
+		}
+		
 		//prototype/demo specific
 		if(GlobalVars.iCurrentLevel==4 ||
 			GlobalVars.iCurrentLevel==10 ||
@@ -202,18 +214,6 @@ public class LevelManager : MonoBehaviour
 			{		
 				goAIVehicles[i] = Instantiate(AIVehicles[i],Vector3.zero,Quaternion.identity) as GameObject;
 			}
-		}
-		
-		//get current level
-		string levelname=Application.loadedLevelName;
-		// Scene names carry a six-character prefix before the level number, e.g. "Level_7" parses
-		// to 7; a name without a numeric tail throws here.
-		int currentLevel = int.Parse(levelname.Remove(0,6));
-		if(GlobalVars.iCurrentLevel<0)
-		{
-			// Only fills the level index when nothing set it before loading; scene numbers are
-			// one-based while the index is zero-based, so scene 7 becomes index 6.
-			GlobalVars.iCurrentLevel = currentLevel - 1;
 		}
 		
 		// Runs after the mode branch because spawning AI there depends on bSpawnAI.

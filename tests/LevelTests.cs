@@ -87,15 +87,17 @@ public class LevelTests : GameTest
 	}
 
 	[Fact]
-	public void RestartReloadsTheSameLevel()
+	public void RestartReloadsTheSameLevelRunning()
 	{
 		Level(2);
 		Controller<InGameScript>().IncrementCurrentMoney(50);
+		Controller<InGameScript>().Pause();
 		Key(KeyCode.R);
 		Wait(0.1f);
 		Assert.Equal("Level_2", Application.loadedLevelName);
 		Assert.Equal("$ 0", Text("InGame/Money"));
 		Assert.Equal(0, Prefs.GetTotalMoney());
+		Assert.Equal(1, Time.timeScale);
 	}
 
 	[Fact]
@@ -114,17 +116,30 @@ public class LevelTests : GameTest
 	}
 
 	[Fact]
-	public void FailedLevelCannotAlsoComplete()
+	public void ALevelEndsOnceAndBanksItsMoneyOnce()
 	{
 		Level(3);
 		InGameScript game = Controller<InGameScript>();
 		game.IncrementCurrentMoney(70);
+		game.DisplayLevelFailed();
 		game.DisplayLevelFailed();
 		game.DisplayLevelComplete();
 		Assert.False(game.GetFinishStatus());
 		Wait(2.1f);
 		Assert.Equal("LevelFailMenu", Application.loadedLevelName);
 		Assert.Equal(70, Prefs.GetTotalMoney());
+		Level(3);
+		game = Controller<InGameScript>();
+		game.IncrementCurrentMoney(30);
+		// A finish reached, as LevelManager sets it, still completes.
+		game.SetFinishStatus(true);
+		game.DisplayLevelComplete();
+		game.DisplayLevelComplete();
+		game.DisplayLevelFailed();
+		Assert.False(game.bLevelFail);
+		Wait(2.1f);
+		Assert.Equal("LevelCompleteMenu", Application.loadedLevelName);
+		Assert.Equal(100, Prefs.GetTotalMoney());
 	}
 
 	[Fact]
