@@ -23,7 +23,7 @@ public class LevelManager : MonoBehaviour
 	
 	private GameObject goPlayer;
 	
-	private Transform tStigma;
+	private Transform tPlayer;
 	private Transform tMainCamera;
 	
 	public UISlider levelProg;
@@ -59,10 +59,10 @@ public class LevelManager : MonoBehaviour
 		inGameScript = GameObject.FindGameObjectWithTag("GameController").GetComponent<InGameScript>();
 		taskManager = GameObject.FindGameObjectWithTag("GameController").GetComponent<TaskManager>();
 		tPlayerPos = GameObject.FindGameObjectWithTag("PlayerStartPos").transform;
-		// A first player is spawned from slot 0 only so tStigma is valid; SetupRamps destroys it
+		// A first player is spawned from slot 0 only so tPlayer is valid; SetupRamps destroys it
 		// and spawns the selected rider.
 		goPlayer = Instantiate(Player[0], tPlayerPos.position, Player[0].transform.rotation) as GameObject;
-		tStigma = goPlayer.transform;
+		tPlayer = goPlayer.transform;
 		
 		tMainCamera = GameObject.FindGameObjectWithTag("MainCamera").transform;
 		
@@ -236,11 +236,11 @@ public class LevelManager : MonoBehaviour
 		}
 		
 		//level progress
-		if (tStigma)
+		if (tPlayer)
 		{
 			// Progress is body x divided by finish x, so it assumes the track starts near x = 0
 			// and runs toward positive x; body at 150 with finish at 300 gives 0.5.
-			levelProg.value = tStigma.FindChild("Body").position.x / tFinishPoint.position.x;
+			levelProg.value = tPlayer.FindChild("Body").position.x / tFinishPoint.position.x;
 		}
 		
 		// Ranking is recomputed only while no level money has been collected.
@@ -321,8 +321,8 @@ public class LevelManager : MonoBehaviour
 		// array.
 		goPlayer = Instantiate(Player[GlobalVars.iSelectedRider], tPlayerPos.transform.position, Player[GlobalVars.iSelectedRider].transform.rotation) as GameObject;
 		goPlayer.SetActive(true);
-		tStigma = goPlayer.transform;
-		tStigma.position = tPlayerPos.position;
+		tPlayer = goPlayer.transform;
+		tPlayer.position = tPlayerPos.position;
 		
 		//disable vehicle control first
 		VehicleController.isControllable = false;
@@ -331,11 +331,11 @@ public class LevelManager : MonoBehaviour
 		inGameScript.ResetAll();
 		
 		//reset respawn position
-		respawnPos = tStigma.position;
+		respawnPos = tPlayer.position;
 		respawnMoney = 0;
 		
 		//reposition AI, after destroying current AI's
-		SpawnAIVehicles(tStigma.position);
+		SpawnAIVehicles(tPlayer.position);
 		
 		//set camera's initial position
 		Vector3 cameraInitialPosition = new Vector3(-10,5,-7);
@@ -343,14 +343,14 @@ public class LevelManager : MonoBehaviour
 		CameraTarget.v3InitialPosition = cameraInitialPosition;
 		
 		//reassign camera's target
-		Camera.main.GetComponent<SmoothFollow>().target = tStigma.FindChild("Body/CameraTarget").transform;
+		Camera.main.GetComponent<SmoothFollow>().target = tPlayer.FindChild("Body/CameraTarget").transform;
 		
 		VehicleController.isReady = true;
 		// The camera target is reassigned again after two frames, once the new vehicle and
 		// SmoothFollow have run.
 		StartCoroutine(SetInitialCam());
 		
-		racePositionManager = tStigma.GetComponent<RacePositionManager>();
+		racePositionManager = tPlayer.GetComponent<RacePositionManager>();
 	}
 	
 	IEnumerator SetInitialCam()
@@ -358,7 +358,7 @@ public class LevelManager : MonoBehaviour
 		//need to wait a while before setting camera to initial position
 		yield return new WaitForEndOfFrame();
 		yield return new WaitForEndOfFrame();
-		tMainCamera.GetComponent<SmoothFollow>().target = tStigma.FindChild("Body/CameraTarget").transform;
+		tMainCamera.GetComponent<SmoothFollow>().target = tPlayer.FindChild("Body/CameraTarget").transform;
 		tMainCamera.GetComponent<SmoothFollow>().distance=10f;
 		tMainCamera.GetComponent<SmoothFollow>().height=1.5f;
 		tMainCamera.eulerAngles=new Vector3(0,0,0);
@@ -374,8 +374,8 @@ public class LevelManager : MonoBehaviour
 		Destroy(goPlayer);
 		
 		goPlayer = Instantiate(Player[GlobalVars.iSelectedRider], tPlayerPos.transform.position, Player[GlobalVars.iSelectedRider].transform.rotation) as GameObject;
-		tStigma = goPlayer.transform;
-		tStigma.position = respawnPos;
+		tPlayer = goPlayer.transform;
+		tPlayer.position = respawnPos;
 		
 		// Adding the difference sets money back to the amount saved at the last respawn point,
 		// e.g. 120 now and 80 saved adds -40.
@@ -398,7 +398,7 @@ public class LevelManager : MonoBehaviour
 		goPlayer.GetComponent<VehicleController>().BlinkVehicle();
 		StartCoroutine(SetInitialCam());
 				
-		racePositionManager = tStigma.GetComponent<RacePositionManager>();
+		racePositionManager = tPlayer.GetComponent<RacePositionManager>();
 	}
 	
 	public void SetRespawn(Vector3 pos)
@@ -411,7 +411,7 @@ public class LevelManager : MonoBehaviour
 	{
 		//sets respawn position & current money to currently chosen respawn location
 		//set spawn position at gameplay instead of choosing spot
-		respawnPos = tStigma.GetComponent<VehicleController>().body.position + new Vector3(0,2,0);
+		respawnPos = tPlayer.GetComponent<VehicleController>().body.position + new Vector3(0,2,0);
 		respawnMoney = inGameScript.GetCurrentMoney();
 	}
 	
@@ -454,12 +454,12 @@ public class LevelManager : MonoBehaviour
 			
 			//reset position to player position
 			Vector3[] startingPositions = new Vector3[4];
-			float posOffsetZ = 3f;
+			float posOffsetX = 3f;
 			
-			startingPositions[0] = playerPos + new Vector3(posOffsetZ,0,0.4f);
-			startingPositions[1] = playerPos - new Vector3(posOffsetZ*1,0,-0.5f);
-			startingPositions[2] = playerPos - new Vector3(posOffsetZ*2,0,-0.6f);
-			startingPositions[3] = playerPos - new Vector3(posOffsetZ*3,0,-0.7f);
+			startingPositions[0] = playerPos + new Vector3(posOffsetX,0,0.4f);
+			startingPositions[1] = playerPos - new Vector3(posOffsetX*1,0,-0.5f);
+			startingPositions[2] = playerPos - new Vector3(posOffsetX*2,0,-0.6f);
+			startingPositions[3] = playerPos - new Vector3(posOffsetX*3,0,-0.7f);
 			
 			float[] speedNumber = new float[4];
 			
@@ -531,7 +531,7 @@ public class LevelManager : MonoBehaviour
 		{
 			// A rival counts as ahead only when strictly further along x; ties leave the player
 			// ahead.
-			if(tStigma.GetChild(0).transform.position.x<goAIVehicles[i].transform.GetChild(0).transform.position.x)
+			if(tPlayer.GetChild(0).transform.position.x<goAIVehicles[i].transform.GetChild(0).transform.position.x)
 			{
 				checkValue++;
 			}
