@@ -67,7 +67,6 @@ public class InGameScript : MonoBehaviour {
 	// Use this for initialization
 	void Start () {
 		menuState = MenuState.InGame;
-		menuState = MenuState.InGame;
 		// Each lookup throws if no object carries the tag in this scene.
 		playerPrefsData = GameObject.FindGameObjectWithTag("Cake").GetComponent<PlayerPrefsData>();
 		soundEffects = GameObject.FindGameObjectWithTag("Sound").GetComponent<SoundEffects>();

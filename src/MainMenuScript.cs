@@ -33,8 +33,6 @@ public class MainMenuScript : MonoBehaviour {
 	// Use this for initialization
 	void Start () {
 		menuState = MenuState.MainMenu;
-
-		menuState = MenuState.MainMenu;
 		playerPrefsData = GameObject.FindGameObjectWithTag("Cake").GetComponent<PlayerPrefsData>();
 		soundEffects = GameObject.FindGameObjectWithTag("Sound").GetComponent<SoundEffects>();
 		ad_Banner = GameObject.FindGameObjectWithTag("Ads").GetComponent<AD_Banner>();
