@@ -29,26 +29,25 @@ public class TaskDisplayer : MonoBehaviour
 		}
 		else
 		{
-			// The cases follow TaskList's underlying values 0-5. Any other value leaves the text
-			// unchanged.
-			switch((int)taskList)
+			// Any other value leaves the text unchanged.
+			switch(taskList)
 			{
-			case 0:
+			case TaskList.Chopper:
 				taskText.text = string.Format("Perform {0} Chopper", count);
 				break;
-			case 1:
+			case TaskList.Rotate360:
 				taskText.text = string.Format("Perform {0} Rotate 360", count);
 				break;
-			case 2:
+			case TaskList.Twister:
 				taskText.text = string.Format("Perform {0} Twister", count);
 				break;
-			case 3:
+			case TaskList.BreakObjects:
 				taskText.text = string.Format("Break {0} Objects", count);
 				break;
-			case 4:
+			case TaskList.CrushCars:
 				taskText.text = string.Format("Crush {0} Cars", count);
 				break;
-			case 5:
+			case TaskList.Distance:
 				taskText.text = string.Format("Jump {0}", count);
 				break;
 			}
