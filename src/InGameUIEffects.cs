@@ -17,7 +17,7 @@ public class InGameUIEffects : MonoBehaviour {
 		boostInitialPos = boostIcon.transform.localPosition;
 		// Step per frame, not per second: 20 local units along the start-to-bar direction, so
 		// flight time depends on frame rate.
-		boostEffectSpeed = Vector3.Normalize(new Vector3(boostBar.localPosition.x - boostIcon.transform.localPosition.x, boostBar.localPosition.y - boostIcon.transform.localPosition.y, boostBar.localPosition.z - boostIcon.transform.localPosition.z)) * 20f;
+		boostEffectSpeed = Vector3.Normalize(boostBar.localPosition - boostIcon.transform.localPosition) * 20f;
 		boostIcon.SetActive(false);
 	}
 
